@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace PELDERIX.PrintAgent3.Metro
+{
+	public partial class App : Application
+	{
+	}
+}
