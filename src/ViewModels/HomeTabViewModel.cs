@@ -59,13 +59,13 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
         public String ConnectionStateMessage { 
             get {
 
-                // Exact, case-sensitive match. Any other value, "Reconnecting" or null included,
-                // shows "????".
+                // Exact, case-sensitive match. Any other value, null included, shows "????".
                 switch (ConnectionState)
                 {
                     case "Connected":
                         return "You are connected, online.";
                     case "Connecting":
+                    case "Reconnecting":
                         return "Trying to connect";
                     case "Disconnected":
                         return "Disconnected, offline!";

@@ -96,6 +96,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 
 		public MainWindowViewModel()
 		{
+			ConnectionState = "Disconnected";
 			IsWindowsServiceRunning = ConnectToService();
 
 			if (IsWindowsServiceRunning)
@@ -119,7 +120,6 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
                 ConnectToCrashHandlerAndRestart();
             }
 
-            ConnectionState = "Disconnected";
 			Title = "Print Agent ";
 			SelectedTab = 0;
 
