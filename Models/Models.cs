@@ -18,6 +18,7 @@ namespace PELDERIX.PrintAgent3.Models
         public string ProxyPort { get; set; }
         public string ProxyUsername { get; set; }
         public string ProxyPassword { get; set; }
+        public string ProxyDomain { get; set; }
     }
 
     public class ProxyCheckResult

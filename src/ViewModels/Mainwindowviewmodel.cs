@@ -243,7 +243,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 			try
 			{
 				Console.WriteLine("PrintCommandExecute executed");
-				OnAttemptPrintRequested();
+				AttemptPrintRequested();
 			}
 			catch (Exception ex)
 			{
@@ -261,7 +261,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 			try
 			{
 				Console.WriteLine("RefreshPrintersCommandExecute executed");
-				OnRefreshPrintersRequested();
+				RefreshPrintersRequested();
 			}
 			catch (Exception ex)
 			{
@@ -279,7 +279,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 			try
 			{
 				Console.WriteLine("ReconnectCommandExecute executed");
-				OnReconnectRequested();
+				ReconnectRequested();
 			}
 			catch (Exception ex)
 			{
@@ -297,7 +297,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 			try
 			{
 				Console.WriteLine("RestartCommandExecute executed");
-				OnRestartRequested();
+				RestartRequested();
 			}
 			catch (Exception ex)
 			{
@@ -315,7 +315,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 			try
 			{
 				Console.WriteLine("OpenWebAdminCommandExecute executed");
-				OnOpenWebAdminRequested();
+				OpenWebAdminRequested();
 			}
 			catch (Exception ex)
 			{

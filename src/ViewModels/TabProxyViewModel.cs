@@ -61,6 +61,7 @@ namespace PELDERIX.PrintAgent3.Metro.ViewModels
 			UseProxyAuthentication = settings.HasProxy && !String.IsNullOrEmpty(settings.ProxyUsername);
 			ProxyUsername = settings.ProxyUsername;
 			ProxyPassword = settings.ProxyPassword;
+			ProxyDomain = settings.ProxyDomain;
         }
 
 		public ICommand ApplyChangesCommand

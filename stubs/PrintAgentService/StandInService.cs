@@ -135,6 +135,7 @@ namespace PrintAgentService
             settings.ProxyPort = proxyServerPort;
             settings.ProxyUsername = useProxyAuthentication ? proxyUsername : null;
             settings.ProxyPassword = useProxyAuthentication ? proxyPassword : null;
+            settings.ProxyDomain = useProxyAuthentication ? proxyDomain : null;
             AddEvent("Proxy settings saved.");
         }
 

@@ -101,7 +101,7 @@ namespace PELDERIX.PrintAgent3.Metro.Tests
         public void ProxyTabStartsFromTheSettings()
         {
             query.Setup(s => s.CurrentSettings()).Returns(new Settings { HasProxy = true, ProxyServer = "proxy.local",
-                ProxyPort = "3128", ProxyUsername = "ann", ProxyPassword = "secret" });
+                ProxyPort = "3128", ProxyUsername = "ann", ProxyPassword = "secret", ProxyDomain = "office" });
             var tab = new TabProxyViewModel(main);
             Assert.True(tab.UseProxyServer);
             Assert.Equal("proxy.local", tab.ProxyServerAddress);
@@ -109,6 +109,7 @@ namespace PELDERIX.PrintAgent3.Metro.Tests
             Assert.True(tab.UseProxyAuthentication);
             Assert.Equal("ann", tab.ProxyUsername);
             Assert.Equal("secret", tab.ProxyPassword);
+            Assert.Equal("office", tab.ProxyDomain);
 
             query.Setup(s => s.CurrentSettings()).Returns(new Settings { HasProxy = true, ProxyUsername = "" });
             Assert.False(new TabProxyViewModel(main).UseProxyAuthentication);
